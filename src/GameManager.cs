@@ -3419,7 +3419,7 @@ public class GameManager : MonoBehaviour
 		goNonSaveBtn = null;
 	}
 
-	/// <summary>
+	/// Preview: a saved slot's array replaces gDM.iPartsNo and the doll is rebuilt with it (an empty slot shows the doll to save).
 	/// Preview: gDM.iPartsNo is replaced by the slot's saved array and the doll is rebuilt with it.
 	/// delConfirmGallery restores the values from PlayerPrefs.
 	/// </summary>
@@ -3431,7 +3431,7 @@ public class GameManager : MonoBehaviour
 		goConfirmGallery.transform.FindChild ("BtnYes").gameObject.GetComponent<AppButtonManager> ().intArgument = iGalleryNo;
 
 		//ギャラリーの情報に上書きしたら、再度メインチャラを呼び出して、メインチャラのパーツをこのNoのものに置き換える
-		gDM.iPartsNo = PlayerPrefsX.GetIntArray ("GalleryPartsNo" + iGalleryNo);
+		if (PlayerPrefs.GetInt ("GalleryEndindType" + iGalleryNo) > 0) gDM.iPartsNo = PlayerPrefsX.GetIntArray ("GalleryPartsNo" + iGalleryNo);
 		Destroy (goCommonText);
 		goCommonText = null;
 		Destroy (goCharaStand);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//ゲーム状態の管理(今は使うメンバーなし)
+public class GameStatusMng : MonoBehaviour
+{
+}

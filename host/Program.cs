@@ -94,16 +94,22 @@ public static class Program
 		}
 	}
 
-	// Sends OnClick to the newest active object whose name or path ends in sName, as NGUI does for a tap.
-	public static bool Click (string sName)
+	// The newest active object whose name or path ends in sName.
+	public static GameObject Find (string sName)
 	{
-		GameObject goTarget = null;
+		GameObject goFound = null;
 		foreach (GameObject go in Engine.Objects ()) {
-			string sPath = Engine.PathOf (go);
-			if (go.activeInHierarchy && (go.name == sName || sPath.EndsWith ("/" + sName))) {
-				goTarget = go;
+			if (go.activeInHierarchy && (go.name == sName || Engine.PathOf (go).EndsWith ("/" + sName))) {
+				goFound = go;
 			}
 		}
+		return goFound;
+	}
+
+	// Sends OnClick to that object, as NGUI does for a tap.
+	public static bool Click (string sName)
+	{
+		GameObject goTarget = Find (sName);
 		if (goTarget == null) {
 			Engine.Print ("click: no active " + sName);
 			return false;

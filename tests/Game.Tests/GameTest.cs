@@ -15,7 +15,7 @@ public abstract class GameTest : IDisposable
 	{
 		Directory.CreateDirectory (sDataPath);
 		Engine.Reset (sDataPath);
-		Random.InitState (1);
+		UnityEngine.Random.InitState (1);
 	}
 
 	public void Dispose ()
@@ -27,12 +27,20 @@ public abstract class GameTest : IDisposable
 		get { return Program.Game; }
 	}
 
-	// Opening shown, title shown; bTutorialDone also marks the tutorial as finished.
-	protected void Preset (bool bTutorialDone = true, int iSection = 0)
+	// The opening shown; with bTutorialDone the tutorial finished too. From section 1 on the skin and the parts
+	// of the sections before are set (variant 2, skin 1) and the personality is iPersonality.
+	protected void Preset (bool bTutorialDone = true, int iSection = 0, int iPersonality = 1)
 	{
 		PlayerPrefs.SetInt ("iOPShowFlg", 1);
 		PlayerPrefs.SetInt ("iTutorialEndFlg", bTutorialDone ? 1 : 0);
 		PlayerPrefs.SetInt ("iNowSection", iSection);
+		if (iSection >= 1) {
+			PlayerPrefs.SetInt ("iSkinChangeFlg", 1);
+			for (int i = 1; i <= 9; i++) {
+				PlayerPrefs.SetInt ("iPartsNo" + i, i == 2 ? 1 : 2);
+			}
+			PlayerPrefs.SetInt ("iPersonality", iPersonality);
+		}
 	}
 
 	protected void Launch (bool bDebug = false, bool bTest = false, float fWait = 7f)
@@ -50,6 +58,21 @@ public abstract class GameTest : IDisposable
 	{
 		Assert.True (Program.Click (sName), "could not click " + sName);
 		Wait (fWait);
+	}
+
+	protected GameObject Find (string sName)
+	{
+		return Program.Find (sName);
+	}
+
+	protected string Text (string sName)
+	{
+		return Find (sName).GetComponent<UILabel> ().text;
+	}
+
+	protected string Sprite (string sName)
+	{
+		return Find (sName).GetComponent<UISprite> ().spriteName;
 	}
 
 	protected bool Printed (string sLine)

@@ -121,6 +121,8 @@ public static class Program
 			}
 		}
 		goTarget.SendMessage ("OnClick");
+		// The tap ends its frame: what it destroyed is gone.
+		Engine.EndOfFrame ();
 		return true;
 	}
 

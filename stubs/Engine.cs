@@ -256,7 +256,7 @@ namespace UnityEngine
 		internal static void Callback (MonoBehaviour mb, string sMethod)
 		{
 			MethodInfo mi = FindMethod (mb.GetType (), sMethod, false);
-			object r = mi == null ? null : Call (mb, mi, null, false);
+			object r = mi == null ? null : Call (mb, mi, null);
 			if (r is IEnumerator) {
 				StartCoroutine (mb, sMethod, (IEnumerator)r);
 			}
@@ -268,14 +268,14 @@ namespace UnityEngine
 			if (mi == null) {
 				return;
 			}
-			object r = Call (mb, mi, value, true);
+			object r = Call (mb, mi, value);
 			if (r is IEnumerator) {
 				StartCoroutine (mb, sMethod, (IEnumerator)r);
 			}
 		}
 
 		// Invokes mi with value when it takes a parameter; exceptions go to the console.
-		internal static object Call (MonoBehaviour mb, MethodInfo mi, object value, bool bRethrowNone)
+		internal static object Call (MonoBehaviour mb, MethodInfo mi, object value)
 		{
 			ParameterInfo[] pi = mi.GetParameters ();
 			object[] args = new object[pi.Length];

@@ -309,7 +309,7 @@ namespace UnityEngine
 				Engine.LogException (new MissingMethodException (GetType ().Name, methodName));
 				return null;
 			}
-			IEnumerator e = (IEnumerator)Engine.Call (this, mi, value, true);
+			IEnumerator e = (IEnumerator)Engine.Call (this, mi, value);
 			return e == null ? null : Engine.StartCoroutine (this, methodName, e);
 		}
 

@@ -2768,19 +2768,19 @@ public class GameManager : MonoBehaviour
 			//アクセサリーデータの参照
 			//パーツから呼び出す場合
 			if (!(bool)goAccessory1) {
-				gDM.iPartsNo [gSEM.iSectionNum] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo10.ToString ());
-				goAccessory1 = callAccessory (gSEM.iSectionNum);
+				gDM.iPartsNo [gSEM.iPartsNo10] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo10.ToString ());
+				goAccessory1 = callAccessory (gSEM.iPartsNo10);
 			}
 
 			if (!(bool)goAccessory2) {
-				gDM.iPartsNo [gSEM.iSectionNum + 1] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo11.ToString ());
-				goAccessory2 = callAccessory (gSEM.iSectionNum + 1);
+				gDM.iPartsNo [gSEM.iPartsNo11] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo11.ToString ());
+				goAccessory2 = callAccessory (gSEM.iPartsNo11);
 			}
 
 			if (!(bool)goAccessory3) {
 			
-				gDM.iPartsNo [gSEM.iSectionNum + 2] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo12.ToString ());
-				goAccessory3 = callAccessory (gSEM.iSectionNum + 2);
+				gDM.iPartsNo [gSEM.iPartsNo12] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo12.ToString ());
+				goAccessory3 = callAccessory (gSEM.iPartsNo12);
 			}
 		} else {
 			//抹消エンディングはアクセサリー無し

@@ -3519,7 +3519,7 @@ public class GameManager : MonoBehaviour
 			iClearNum++;
 		}
 		ullEDGetPer = goCompRoom.transform.FindChild ("Record/EdPer/Num").gameObject.GetComponent<UILabel> ();
-		ullEDGetPer.text = (float)iClearNum / (float)gSEM.iEDNum * 100 + "%";
+		ullEDGetPer.text = Mathf.Round ((float)iClearNum / (float)gSEM.iEDNum * 100) + "%";
 	}
 
 	/// <summary>

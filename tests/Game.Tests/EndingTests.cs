@@ -106,6 +106,21 @@ public class EndingTests : GameTest
 		NoExceptions ();
 	}
 
+	[Fact]
+	public void AnAccessoryDrawnIsNotDrawnAgain ()
+	{
+		Preset (iSection: 6);
+		Launch (bTest: true);
+		gm.gSEM.iAccessoryArrayPer [5] = 10000;
+		gm.gSEM.iAccessoryPerTotal += 9990;
+		Click ("Item1");
+		Click ("Item2");
+		Click ("Item3", 3);
+		int[] iAcc = Enumerable.Range (10, 3).Select (i => PlayerPrefs.GetInt ("iPartsNo" + i)).ToArray ();
+		Assert.Contains (5, iAcc);
+		Assert.Equal (3, iAcc.Distinct ().Count ());
+	}
+
 	void PresetEnding (int iPersonality, params int[] iTaps)
 	{
 		Preset (iSection: 7, iPersonality: iPersonality);

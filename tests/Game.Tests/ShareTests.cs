@@ -5,6 +5,12 @@ using Xunit;
 
 public class ShareTests : GameTest
 {
+	static bool TweetedNow ()
+	{
+		int[] i = Array.ConvertAll (PlayerPrefsX.GetStringArray ("sTweetTimeArray"), int.Parse);
+		return (DateTime.Now - new DateTime (i [0], i [1], i [2], i [3], i [4], i [5])).TotalMinutes < 1;
+	}
+
 	[Fact]
 	public void CameraSharesAScreenshotAndGivesAFeverOncePerCooldown ()
 	{
@@ -23,7 +29,7 @@ public class ShareTests : GameTest
 		Assert.NotNull (Find ("Camera"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("iFeverNum"));
 		Assert.Equal ("1", Text ("FeverBtn/Num"));
-		Assert.Equal (DateTime.Now.Day.ToString (), PlayerPrefsX.GetStringArray ("sTweetTimeArray") [2]);
+		Assert.True (TweetedNow ());
 		Click ("Camera", 2f);
 		Assert.Equal (2, Engine.Printed.FindAll (s => s.StartsWith ("share: ")).Count);
 		Assert.Equal (1, PlayerPrefs.GetInt ("iFeverNum"));
@@ -41,7 +47,7 @@ public class ShareTests : GameTest
 		Launch ();
 		Click ("Camera", 2f);
 		Assert.Equal (1, PlayerPrefs.GetInt ("iFeverNum"));
-		Assert.Equal (DateTime.Now.Day.ToString (), PlayerPrefsX.GetStringArray ("sTweetTimeArray") [2]);
+		Assert.True (TweetedNow ());
 		NoExceptions ();
 	}
 

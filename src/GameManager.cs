@@ -3419,8 +3419,8 @@ public class GameManager : MonoBehaviour
 		goNonSaveBtn = null;
 	}
 
+	/// <summary>
 	/// Preview: a saved slot's array replaces gDM.iPartsNo and the doll is rebuilt with it (an empty slot shows the doll to save).
-	/// Preview: gDM.iPartsNo is replaced by the slot's saved array and the doll is rebuilt with it.
 	/// delConfirmGallery restores the values from PlayerPrefs.
 	/// </summary>
 	void saveConfirmGallery (int iGalleryNo)

@@ -5,12 +5,6 @@ using Xunit;
 
 public class BackgroundTests : GameTest
 {
-	static int Band ()
-	{
-		int h = DateTime.Now.Hour;
-		return 6 <= h && h < 17 ? 1 : 17 <= h && h < 19 ? 2 : 3;
-	}
-
 	static int Backgrounds ()
 	{
 		return Engine.Objects ().Count (go => go.name.Length == 3 && go.name.StartsWith ("Bg"));

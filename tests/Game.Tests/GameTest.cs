@@ -75,6 +75,13 @@ public abstract class GameTest : IDisposable
 		return Find (sName).GetComponent<UISprite> ().spriteName;
 	}
 
+	// The hour band of the background and BGM now: 1 (6-16), 2 (17-18) or 3.
+	protected static int Band ()
+	{
+		int h = DateTime.Now.Hour;
+		return 6 <= h && h < 17 ? 1 : 17 <= h && h < 19 ? 2 : 3;
+	}
+
 	protected bool Printed (string sLine)
 	{
 		return Engine.Printed.Contains (sLine);

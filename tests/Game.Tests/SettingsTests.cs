@@ -4,12 +4,6 @@ using Xunit;
 
 public class SettingsTests : GameTest
 {
-	static int Band ()
-	{
-		int h = DateTime.Now.Hour;
-		return 6 <= h && h < 17 ? 1 : 17 <= h && h < 19 ? 2 : 3;
-	}
-
 	void Open (int iSection = 0)
 	{
 		Preset (true, iSection);

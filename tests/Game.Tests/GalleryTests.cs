@@ -51,12 +51,18 @@ public class GalleryTests : GameTest
 		NoExceptions ();
 	}
 
-	[Fact]
-	public void OverwritingASlotSavesTheEndingDollNotThePreview ()
+	// Slot 1 holds a doll of personality 2, ending 3, hair 4.
+	static void SaveSlot1 ()
 	{
 		PlayerPrefsX.SetIntArray ("GalleryPartsNo1", new int[] { 0, 3, 1, 4, 3, 3, 3, 3, 4, 3, 1, 2, 3 });
 		PlayerPrefs.SetInt ("GalleryPersonality1", 2);
 		PlayerPrefs.SetInt ("GalleryEndindType1", 3);
+	}
+
+	[Fact]
+	public void OverwritingASlotSavesTheEndingDollNotThePreview ()
+	{
+		SaveSlot1 ();
 		ToPosting ();
 		Click ("BtnNoShare");
 		Click ("EDGalleryButton");
@@ -96,9 +102,7 @@ public class GalleryTests : GameTest
 	public void SavedEndingReplaysFromTheSettingsGallery ()
 	{
 		Preset (iSection: 3);
-		PlayerPrefsX.SetIntArray ("GalleryPartsNo1", new int[] { 0, 3, 1, 4, 3, 3, 3, 3, 4, 3, 1, 2, 3 });
-		PlayerPrefs.SetInt ("GalleryPersonality1", 2);
-		PlayerPrefs.SetInt ("GalleryEndindType1", 3);
+		SaveSlot1 ();
 		Launch ();
 		Click ("BtnSettingWigdet");
 		Click ("Btn/Gallery");

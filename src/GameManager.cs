@@ -4132,7 +4132,7 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.SetInt ("iClearNum", 0);
 			PlayerPrefs.SetString ("PartsCompPer", "0");
 			PlayerPrefs.SetInt ("EDper", 0);
-			PlayerPrefs.SetInt ("ED6", 0);
+			PlayerPrefs.SetInt ("ED_4", 0);
 			iTweenPath.paths.Clear ();//パスのキャッシュ化してるので消してあげないとクリアされない場合がある
 
 			PlayerPrefs.SetInt ("iPersonality", 0);

@@ -1,6 +1,13 @@
-// Stand-in for NGUI's UISprite: a widget showing an atlas sprite by name, filled by fillAmount.
+// Stand-in for NGUI's UISprite: a widget showing an atlas sprite by name, filled by fillAmount (kept within 0..1).
+using UnityEngine;
+
 public class UISprite : UIWidget
 {
 	public string spriteName = "";
-	public float fillAmount = 1f;
+	float fFillAmount = 1f;
+
+	public float fillAmount {
+		get { return fFillAmount; }
+		set { fFillAmount = Mathf.Clamp01 (value); }
+	}
 }

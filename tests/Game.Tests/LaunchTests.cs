@@ -57,12 +57,14 @@ public class LaunchTests : GameTest
 		Preset (iSection: 2);
 		PlayerPrefs.SetInt ("iClearNum", 3);
 		PlayerPrefs.SetInt ("GalleryEndindType1", 2);
+		PlayerPrefs.SetInt ("ED_4", 1);
 		Launch (bDebug: true);
 		Click ("BtnResetWigdet");
 		Assert.True (Printed ("LoadLevel: OpenningScene"));
 		Assert.Equal (0, PlayerPrefs.GetInt ("iNowSection"));
 		Assert.Equal (0, PlayerPrefs.GetInt ("iClearNum"));
 		Assert.Equal (0, PlayerPrefs.GetInt ("GalleryEndindType1"));
+		Assert.Equal (0, PlayerPrefs.GetInt ("ED_4"));
 		Assert.Equal (0, PlayerPrefs.GetInt ("iTutorialEndFlg"));
 		Wait (7f);
 		Assert.NotNull (Find ("TutorialPanel"));

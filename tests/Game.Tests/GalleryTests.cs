@@ -115,9 +115,9 @@ public class GalleryTests : GameTest
 		Assert.True (Printed ("audio BGM: END3"));
 		Assert.Null (Find ("GalleryBg"));
 		Assert.Equal ("Hair4_front", Sprite ("HairFront"));
-		Assert.Equal ("Is it time for the curtain?", Text ("FooterSerif/Text"));
+		Assert.Equal ("是不是该谢幕了？", Text ("FooterSerif/Text"));
 		Click ("FooterBtn", 8f);
-		Assert.Equal ("I will wait here for you.", Text ("FooterSerif/Text"));
+		Assert.Equal ("我会在这里等你。", Text ("FooterSerif/Text"));
 		for (int i = 0; i < 3; i++) {
 			Click ("FooterBtn");
 		}

@@ -107,7 +107,7 @@ public class LaunchTests : GameTest
 		PresetEnding ();
 		Launch ();
 		Assert.True (Printed ("audio BGM: END1"));
-		Assert.Equal ("I can stand on my own now.", Text ("FooterSerif/Text"));
+		Assert.Equal ("我现在能自己站起来了。", Text ("FooterSerif/Text"));
 		Assert.True (Printed ("audio VOICE: ItemTap/EDDollTalk1"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("ED_1_1"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("clearFlg"));

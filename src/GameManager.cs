@@ -1038,6 +1038,7 @@ public class GameManager : MonoBehaviour
 
 			goBg = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/" + bgObjName, goUIPanel.transform);
 			GyroComponent = goBg.GetComponent<GyroControl> ();
+			GyroComponent.enabled = gDM.bGyroFlg;
 			// The background name is persisted so that the next launch can crossfade from it.
 			PlayerPrefs.SetString ("sBgName", bgObjName);
 			gDM.sBgName = bgObjName;
@@ -1090,6 +1091,8 @@ public class GameManager : MonoBehaviour
 		// The ending is started while the title is still fading, so it runs under the title.
 		if (PlayerPrefs.GetInt ("EndingPlay") == 1) {
 			endingPlay ();
+		} else if (PlayerPrefs.GetInt ("resetFlg") == 1) {
+			StartCoroutine ("dataResetPrefs", 1);
 		}
 		yield return new WaitForSeconds (1.5f);
 		Destroy (goTitle);
@@ -1160,6 +1163,10 @@ public class GameManager : MonoBehaviour
 			goTutorialPanel = (GameObject)Instantiate (Resources.Load ("Prefabs/GameSecne/Tutorial/TutorialPanel"));
 			uisTutorialPanel = goTutorialPanel.GetComponent<UISprite> ();
 			MyLibrary.MyMethod.setParrent (ref goTutorialPanel, ref goUIPanel, Vector3.one, goTutorialPanel.transform.localPosition, string.Empty);
+			// The steps already passed with the saved taps.
+			for (int i = 10; i <= gDM.iTotalTapValue; i += 10) {
+				tutorialStep ();
+			}
 		} else {
 			if (PlayerPrefs.GetInt ("EndingPlay") == 0) {
 				callPosCamera ();
@@ -1911,6 +1918,7 @@ public class GameManager : MonoBehaviour
 			installingParts ();
 			if (gDM.iNowSection == gSEM.iSectionNum) {
 				PlayerPrefs.SetInt ("EndingPlay", 1);
+				PlayerPrefs.Save ();
 			}
 		}
 
@@ -2473,6 +2481,7 @@ public class GameManager : MonoBehaviour
 		if (gDM.iTutorialEndFlg == 0 || !bTapOKFlg || bEndingPlay || bEffectFlg || gDM.bGalleryFlg) {
 			yield break;
 		}
+		bGirlTapFlg = true;
 		randomTap ();
 		girlTapSE ();
 		CM.StopAnimation ();
@@ -2581,6 +2590,7 @@ public class GameManager : MonoBehaviour
 		fBlinkTime = 0;
 		StopCoroutine ("WaitForIt");
 		StopCoroutine ("moveEyes");
+		bEyesMoveFlg = false;
 		gDM.iItemTapValue [gDM.iNowSection, iTargetNo] += gSEM.iTapKeisu;
 		PlayerPrefs.SetInt ("iItem" + gDM.iNowSection + "_" + iTargetNo.ToString () + "TapValue", gDM.iItemTapValue [gDM.iNowSection, iTargetNo]);
 		gDM.iTotalTapValue += gSEM.iTapKeisu;
@@ -2667,6 +2677,7 @@ public class GameManager : MonoBehaviour
 		Destroy (particles);
 		particles = null;
 		fBlinkTime = 0;
+		bMabatakiFlg = true;
 	}
 
 	IEnumerator waitForAddTapMob ()
@@ -3679,6 +3690,8 @@ public class GameManager : MonoBehaviour
 		goSettingBtn.SetActive (true);
 		FTM.showHideFeverBtn ();
 		bTapOKFlg = true;
+		bMabatakiFlg = true;
+		bEyesMoveFlg = false;
 		if (gDM.iNowSection >= 2 || gDM.clearFlg == 1) {
 			AdsManager.instance.ctrlShowIcon (1, true);
 		}
@@ -3802,6 +3815,12 @@ public class GameManager : MonoBehaviour
 				
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.CLOSE:  
 			aur.reloadMovieReward (); //次の広告をロードする
+			// showVideoAd stopped all audio.
+			if (FTM.bFeverTimeFlg || FTM.bSuperFeverTimeFlg) {
+				AudioManager.instance._BGM_SetData ("fever", true, fBGMVolume, true);
+			} else {
+				PlayBGM ();
+			}
 			break;   
 
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAYING:

@@ -151,7 +151,12 @@ namespace UnityEngine
 				if (co.bDone || !co.owner.alive) {
 					continue;
 				}
-				if (!co.owner.gameObject.activeInHierarchy || co.dWaitUntil > dTime + 1e-6) {
+				// As in Unity, deactivating the object stops its coroutines.
+				if (!co.owner.gameObject.activeInHierarchy) {
+					co.bDone = true;
+					continue;
+				}
+				if (co.dWaitUntil > dTime + 1e-6) {
 					continue;
 				}
 				if (co.waitFor != null && !co.waitFor.bDone) {

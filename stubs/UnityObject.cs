@@ -231,7 +231,7 @@ namespace UnityEngine
 		public static GameObject Find (string name)
 		{
 			foreach (GameObject go in Engine.lScene) {
-				if (go.alive && go.activeInHierarchy && (go.name == name || Engine.PathOf (go).EndsWith ("/" + name.TrimStart ('/')))) {
+				if (go.alive && go.activeInHierarchy && (name.StartsWith ("/") ? "/" + Engine.PathOf (go) == name : ("/" + Engine.PathOf (go)).EndsWith ("/" + name))) {
 					return go;
 				}
 			}

@@ -110,7 +110,9 @@ public class FeverTests : GameTest
 		Click ("Fairy");
 		Click ("MoviePanel/BtnYes");
 		Assert.True (Printed ("ad: movie reward play"));
+		int iPrinted = Engine.Printed.Count;
 		Wait (4.5f);
+		Assert.Contains ("audio BGM: BGM" + Band (), Engine.Printed.GetRange (iPrinted, Engine.Printed.Count - iPrinted));
 		Assert.Equal (1, PlayerPrefs.GetInt ("iSuperFeverNum"));
 		Assert.Equal ("+1", Text ("AddMsg"));
 		Assert.Null (Find ("MoviePanel"));

@@ -131,6 +131,8 @@ public class GalleryTests : GameTest
 		Assert.NotNull (Find ("Items/Item1"));
 		Assert.NotNull (Find ("BtnSettingWigdet"));
 		Assert.Equal ("Hair2_front", Sprite ("HairFront"));
+		Assert.True (gm.bMabatakiFlg);
+		Assert.False (gm.bEyesMoveFlg);
 		NoExceptions ();
 	}
 }

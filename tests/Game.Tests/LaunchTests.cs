@@ -116,6 +116,36 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
+	public void RestartAfterTheMusicBoxStartsTheNextRound ()
+	{
+		Preset (iSection: 7);
+		PlayerPrefs.SetInt ("resetFlg", 1);
+		PlayerPrefs.SetInt ("clearFlg", 1);
+		Launch ();
+		Assert.True (Printed ("LoadLevel: OpenningScene"));
+		Assert.Equal (0, PlayerPrefs.GetInt ("iNowSection"));
+		Assert.Equal (0, PlayerPrefs.GetInt ("resetFlg"));
+		Assert.NotNull (Find ("Items/Item1"));
+		Assert.Equal ("50", Text ("TotalCounter/Number"));
+		NoExceptions ();
+	}
+
+	[Fact]
+	public void RestartAfterTheLastQuotaGoesToTheEnding ()
+	{
+		Preset (iSection: 6);
+		Launch (bTest: true);
+		Click ("Item1");
+		Click ("Item2");
+		Click ("Item3");
+		// Closed without a save of its own.
+		Engine.Reset (sDataPath);
+		Launch (bTest: true);
+		Assert.Contains (Engine.Printed, s => s.StartsWith ("audio BGM: END"));
+		NoExceptions ();
+	}
+
+	[Fact]
 	public void LeavingTheSceneSetsTheTitleToShow ()
 	{
 		PresetEnding ();

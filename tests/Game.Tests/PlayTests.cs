@@ -73,6 +73,8 @@ public class PlayTests : GameTest
 		Preset (iSection: 1);
 		Launch ();
 		Click ("CharaStandSkin");
+		Assert.True (Printed ("audio SE: tapGirl"));
+		Assert.False (Printed ("audio SE: tap"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("iTotalTapValue"));
 		Assert.Equal (1, Enumerable.Range (1, 5).Sum (i => PlayerPrefs.GetInt ("iItem1_" + i + "TapValue")));
 		Assert.Equal ("29", Text ("TotalCounter/Number"));
@@ -93,6 +95,38 @@ public class PlayTests : GameTest
 			bMoved = tEyes.localPosition != Vector3.zero;
 		}
 		Assert.True (bMoved);
+		NoExceptions ();
+	}
+
+	[Fact]
+	public void IdleEyesMoveAgainAfterATapDuringAMove ()
+	{
+		Preset ();
+		Launch (fWait: 3.5f);
+		Transform tEyes = Find ("FaceGroup/Eyes").transform;
+		while (tEyes.localPosition == Vector3.zero) {
+			Wait (0.1f);
+		}
+		Click ("Item1", 1f);
+		Assert.NotEqual (Vector3.zero, tEyes.localPosition);
+		for (int i = 0; i < 100 && tEyes.localPosition != Vector3.zero; i++) {
+			Wait (0.1f);
+		}
+		Assert.Equal (Vector3.zero, tEyes.localPosition);
+		NoExceptions ();
+	}
+
+	[Fact]
+	public void TutorialGoesOnFromTheSavedTaps ()
+	{
+		Preset (bTutorialDone: false);
+		PlayerPrefs.SetInt ("iTotalTapValue", 25);
+		Launch ();
+		Assert.Equal ("Tutorial3", Sprite ("TutorialPanel"));
+		Assert.NotNull (Find ("Cursor"));
+		Tap ("Item3", 15);
+		Assert.Equal (1, PlayerPrefs.GetInt ("iTutorialEndFlg"));
+		Assert.Equal (0, PlayerPrefs.GetInt ("iNowSection"));
 		NoExceptions ();
 	}
 

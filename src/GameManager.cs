@@ -2455,7 +2455,7 @@ public class GameManager : MonoBehaviour
 			FTM.showHideFeverBtn (true);
 			bTapOKFlg = true;
 			goTotalCounter.SetActive (true);
-			goPosCamera.SetActive (true);
+			callPosCamera ();
 		}
 
 		AudioManager.instance._VOICE_Destroy ("System/Setting");
@@ -3076,6 +3076,9 @@ public class GameManager : MonoBehaviour
 
 			yield return new WaitForSeconds (fMoveTime);
 		} else {
+			// endingFinish puts the background and chair back here too.
+			vBgPos = goBg.transform.localPosition;
+			vChairPos = goChair.transform.localPosition;
 			GCtalkingframemanager.loadCSV ("/ED/ED_" + iEndingType.ToString ());
 		}
 		goSerifFotter.SetActive (true);

@@ -99,12 +99,16 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void TweetGivesOneFeverPerSpan ()
 	{
-		Open ();
+		Preset ();
+		Launch ();
+		GameObject goNotice = Find ("Camera").transform.FindChild ("Notice").gameObject;
+		Click ("BtnSettingWigdet");
 		Click ("Btn/Twitter");
 		Assert.True (Printed ("OpenURL: https://example.com/twitter"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("iFeverNum"));
 		Assert.Equal (DateTime.Now.Day.ToString (), PlayerPrefsX.GetStringArray ("sTweetTimeArray") [2]);
 		Click ("BtnClose");
+		Assert.False (goNotice.activeSelf);
 		Click ("BtnSettingWigdet");
 		Assert.Equal (0.16f, Find ("Btn/Twitter/MngFrame").GetComponent<UISprite> ().alpha);
 		Click ("Btn/Twitter");

@@ -3662,6 +3662,8 @@ public class GameManager : MonoBehaviour
 		AudioManager.instance._SE_StopALL ();
 		AudioManager.instance._SE_DestroyALL ();
 		gDM.bGalleryFlg = false;
+		// callGallery cancelled voiceFlgOn.
+		GCtalkingframemanager.bVoiceOKFlg = true;
 		FTM.bTimeAddFlg = true;
 		Destroy (goGallery);
 		goGallery = null;

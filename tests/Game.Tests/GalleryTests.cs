@@ -99,6 +99,21 @@ public class GalleryTests : GameTest
 	}
 
 	[Fact]
+	public void BackFromTheGalleryTalksAgainOnTaps ()
+	{
+		Preset (iSection: 2);
+		Launch ();
+		Click ("Item1");
+		Click ("BtnSettingWigdet");
+		Click ("Btn/Gallery");
+		Click ("BackBtn", 3f);
+		int iPrinted = Engine.Printed.Count;
+		Click ("Item2");
+		Assert.Contains (Engine.Printed.GetRange (iPrinted, Engine.Printed.Count - iPrinted), s => s.StartsWith ("audio VOICE: ItemTap/"));
+		NoExceptions ();
+	}
+
+	[Fact]
 	public void SavedEndingReplaysFromTheSettingsGallery ()
 	{
 		Preset (iSection: 3);

@@ -1103,7 +1103,8 @@ public class GameManager : MonoBehaviour
 		goDummyColliderFull = null;
 		Resources.UnloadUnusedAssets ();
 		yield return new WaitForSeconds (1.5f);
-		if (gDM.iNowSection >= 2 || gDM.clearFlg == 1) {
+		// Not when settings, an event or an ending took over after the title.
+		if ((gDM.iNowSection >= 2 || gDM.clearFlg == 1) && bTapOKFlg) {
 			AdsManager.instance.ctrlShowIcon (1, true);
 		}
 
@@ -1114,7 +1115,7 @@ public class GameManager : MonoBehaviour
 				PlayerPrefs.SetString ("gameStart", thisDay);
 				PlayerPrefs.Save ();
 			}
-			if (PlayerPrefs.GetInt ("EndingPlay") == 0) {
+			if (PlayerPrefs.GetInt ("EndingPlay") == 0 && bTapOKFlg) {
 				FTM.bTimeAddFlg = true;
 			}
 		}
@@ -4141,7 +4142,7 @@ public class GameManager : MonoBehaviour
 			}
 
 			for (int i = 0; i < 3; i++) {
-				for (int j = 0; j < gSEM.iAccessoryArray.Count; j++) {
+				for (int j = 0; j <= gSEM.iAccessoryPerTmp.Length; j++) {
 					PlayerPrefs.SetInt ("GetData_" + (i + gSEM.iTotalPartsKind) + "_" + j, 0);
 				}
 			}

@@ -102,6 +102,16 @@ public class FeverTests : GameTest
 	}
 
 	[Fact]
+	public void NoFairyOverTheSettingsOpenedRightAfterTheTitle ()
+	{
+		Preset ();
+		Launch (fWait: 5.3f);
+		Click ("BtnSettingWigdet", 62f);
+		Assert.Null (Find ("Fairy"));
+		NoExceptions ();
+	}
+
+	[Fact]
 	public void FairysVideoGivesASuperFever ()
 	{
 		Preset ();

@@ -72,6 +72,24 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
+	public void DebugResetAfterTheAccessoryDrawWipesEveryAccessory ()
+	{
+		Preset (iSection: 6);
+		for (int i = 1; i <= 12; i++) {
+			PlayerPrefs.SetInt ("GetData_10_" + i, 1);
+		}
+		Launch (bDebug: true, bTest: true);
+		Click ("Item1");
+		Click ("Item2");
+		Click ("Item3", 3f);
+		Click ("BtnResetWigdet");
+		for (int i = 1; i <= 12; i++) {
+			Assert.Equal (0, PlayerPrefs.GetInt ("GetData_10_" + i));
+		}
+		NoExceptions ();
+	}
+
+	[Fact]
 	public void NoResetButtonWithoutDebug ()
 	{
 		Preset ();

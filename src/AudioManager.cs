@@ -24,7 +24,7 @@ public class AudioManager : MonoBehaviour
 
 	bool chkSound ()
 	{
-		if (!(bool)gDM) {
+		if (!gDM) {
 			gDM = GameObject.Find ("GameManager").GetComponent<GameDataMng> ();
 		}
 		return gDM.bSoundFlg;
@@ -132,12 +132,12 @@ public class AudioManager : MonoBehaviour
 	{
 		float fStartVolume = asTmp.volume;
 		float fTime = 0f;
-		while (fTime < fFadeTime && (bool)asTmp) {
+		while (fTime < fFadeTime && asTmp) {
 			fTime += Time.deltaTime;
 			asTmp.volume = Mathf.Lerp (fStartVolume, 0f, fTime / fFadeTime);
 			yield return null;
 		}
-		if ((bool)asTmp) {
+		if (asTmp) {
 			asTmp.Stop ();
 		}
 	}

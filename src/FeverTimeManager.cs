@@ -79,7 +79,7 @@ public class FeverTimeManager : MonoBehaviour
 
 	public void setFeverBtn ()
 	{
-		if (!(bool)goFeverBtn) {
+		if (!goFeverBtn) {
 			goFeverBtn = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Fever/FeverBtn", gm.goUIPanel.transform);
 			goFeverBtn.SetActive (!bFeverTimeFlg && !bSuperFeverTimeFlg);
 		}
@@ -88,7 +88,7 @@ public class FeverTimeManager : MonoBehaviour
 
 	public void setSuperFeverBtn ()
 	{
-		if (!(bool)goSuperFeverBtn) {
+		if (!goSuperFeverBtn) {
 			goSuperFeverBtn = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Fever/SuperFeverBtn", gm.goUIPanel.transform);
 			goSuperFeverBtn.SetActive (!bFeverTimeFlg && !bSuperFeverTimeFlg);
 		}
@@ -97,20 +97,20 @@ public class FeverTimeManager : MonoBehaviour
 
 	public void showHideFeverBtn (bool bShow = true)
 	{
-		if ((bool)goFeverBtn) {
+		if (goFeverBtn) {
 			goFeverBtn.SetActive (bShow);
 		}
-		if ((bool)goSuperFeverBtn) {
+		if (goSuperFeverBtn) {
 			goSuperFeverBtn.SetActive (bShow);
 		}
 	}
 
 	public void buttonColliderOnOff (bool bOnOff)
 	{
-		if ((bool)goFeverBtn) {
+		if (goFeverBtn) {
 			goFeverBtn.GetComponent<BoxCollider> ().enabled = bOnOff;
 		}
-		if ((bool)goSuperFeverBtn) {
+		if (goSuperFeverBtn) {
 			goSuperFeverBtn.GetComponent<BoxCollider> ().enabled = bOnOff;
 		}
 	}
@@ -146,11 +146,11 @@ public class FeverTimeManager : MonoBehaviour
 	void startGuage ()
 	{
 		fTimeLeft = fTimeMax;
-		if (!(bool)goGuage) {
+		if (!goGuage) {
 			goGuage = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Fever/FeverGuage", gm.goUIPanel.transform);
 			uisGuage = goGuage.GetComponent<UISprite> ();
 		}
-		if (!(bool)goWaku) {
+		if (!goWaku) {
 			goWaku = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Fever/FeverWaku", gm.goUIPanel.transform);
 		}
 		uisGuage.fillAmount = 1f;
@@ -191,7 +191,7 @@ public class FeverTimeManager : MonoBehaviour
 	public void delFairy ()
 	{
 		CancelInvoke ("delFairy");
-		if ((bool)goFairy) {
+		if (goFairy) {
 			Destroy (goFairy);
 			goFairy = null;
 			AudioManager.instance._SE_Stop ("Fairy1");
@@ -203,7 +203,7 @@ public class FeverTimeManager : MonoBehaviour
 	void tapFairy ()
 	{
 		delFairy ();
-		if (!(bool)goMoviePanel) {
+		if (!goMoviePanel) {
 			goMoviePanel = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Fever/MoviePanel", gm.goUIPanel.transform);
 		}
 	}

@@ -41,7 +41,7 @@ public class GalleryScene : MonoBehaviour
 	void Start ()
 	{
 		// From the settings there is no text yet; endingFinish shows it again after a replay.
-		if (!(bool)gm.goCommonText) {
+		if (!gm.goCommonText) {
 			gm.callCommonText ("请选择@要播放的文件");
 		}
 	}

@@ -622,7 +622,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	IEnumerator WaitForIt (UISpriteAnimation uisaTarget)
 	{
-		if (!(bool)uisaTarget) {
+		if (!uisaTarget) {
 			yield break;
 		}
 
@@ -632,13 +632,13 @@ public class GameManager : MonoBehaviour
 		uisaTarget.ResetToBeginning ();
 		yield return new WaitForSeconds (Random.Range (9.0f, 10.0f));
 
-		if (!(bool)uisaTarget) {
+		if (!uisaTarget) {
 			yield break;
 		}
 		uisaTarget.enabled = true;
 		yield return new WaitForSeconds (fClearBlinkTime);
 
-		if (!(bool)uisaTarget) {
+		if (!uisaTarget) {
 			yield break;
 		}
 		uisaTarget.enabled = false;
@@ -698,7 +698,7 @@ public class GameManager : MonoBehaviour
 	IEnumerator moveEyes ()
 	{
 
-		if (bEyesMoveFlg || !(bool)goEyes) {
+		if (bEyesMoveFlg || !goEyes) {
 			yield break;
 		}
 		bEyesMoveFlg = true;
@@ -738,7 +738,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void callMainChara ()
 	{
-		if (!(bool)goChair) {
+		if (!goChair) {
 			goChair = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/Chair", goUIPanel.transform);
 		}
 
@@ -841,7 +841,7 @@ public class GameManager : MonoBehaviour
 	void callPosCamera ()
 	{
 
-		if (!(bool)goPosCamera) {
+		if (!goPosCamera) {
 			goPosCamera = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/Camera", goUIPanel.transform);
 		} else {
 			goPosCamera.SetActive (true);
@@ -1025,7 +1025,7 @@ public class GameManager : MonoBehaviour
 		// When the saved background differs from the new one, the old one is placed under it at
 		// depth 2 and faded out by its TweenAlpha. It is destroyed after 15.5 s. The field is
 		// cleared right away, so later calls never touch that fading copy.
-		if (!(bool)goBg) {
+		if (!goBg) {
 			if (gDM.sBgName != bgObjName && gDM.sBgName != string.Empty) {
 				goBgBefore = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/" + gDM.sBgName, goUIPanel.transform);
 				UISprite uisTmp = goBgBefore.GetComponent<UISprite> ();
@@ -1196,7 +1196,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 
-		if (!(bool)goTotalCounter) {
+		if (!goTotalCounter) {
 			//残りクリア回数
 			goTotalCounter = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/Counter/TotalCounter", goUIPanel.transform);
 			uilTotalCounter = goTotalCounter.transform.FindChild ("Number").gameObject.GetComponent<UILabel> ();
@@ -1213,7 +1213,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		changeCounterLabel ();
-		if (!(bool)goItemParent && !(bool)goGuageParent) {
+		if (!goItemParent && !goGuageParent) {
 
 			goItemParent = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/Item/Items", goUIPanel.transform);
 			goGuageParent = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/Counter/Guages", goUIPanel.transform);
@@ -1223,7 +1223,7 @@ public class GameManager : MonoBehaviour
 		//Desturoyと随時Random表示で対応させる
 		//アイテム読み込み
 		for (int i = 1; i <= gSEM.iMaxItemNum; i++) {
-			if (!(bool)goItem [i]) {
+			if (!goItem [i]) {
 				goItem [i] = goItemParent.transform.FindChild ("Item" + i.ToString ()).gameObject;
 				goItemPos [i] = goItem [i].transform.localPosition;
 			}
@@ -1266,7 +1266,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void blackAlpha (float fChangeTime = 1f, float fChangeAlpha = 1f, bool bDestroyFlg = false)
 	{
-		if (!(bool)goBlack) {
+		if (!goBlack) {
 			goBlack = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Black", goUIPanel.transform);
 		}
 
@@ -1282,7 +1282,7 @@ public class GameManager : MonoBehaviour
 
 	public void whiteAlpha (float fChangeTime = 1f, float fChangeAlpha = 1f, bool bDestroyFlg = false)
 	{
-		if (!(bool)goWhite) {
+		if (!goWhite) {
 			goWhite = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/White", goUIPanel.transform);
 		}
 
@@ -1544,7 +1544,7 @@ public class GameManager : MonoBehaviour
 		bTapOKFlg = true;
 		GCtalkingframemanager.bVoiceOKFlg = true;
 		GCtalkingframemanager.loadItemTapCSV ();
-		if ((bool)goCharaStand) {
+		if (goCharaStand) {
 			bcCharaStand.enabled = true;
 		}
 		BtnActController.MsButtonFlg = true;
@@ -1581,42 +1581,42 @@ public class GameManager : MonoBehaviour
 		StopCoroutine ("breakEffect");
 		StopCoroutine ("newPartsProduction");
 
-		if ((bool)goIllust) {
+		if (goIllust) {
 			Destroy (goIllust);
 			goIllust = null;
 		}
-		if ((bool)goAnswerButton) {
+		if (goAnswerButton) {
 			Destroy (goAnswerButton);
 			goAnswerButton = null;
 		}
 
-		if ((bool)goLoading) {
+		if (goLoading) {
 			Destroy (goLoading);
 			goLoading = null;
 		}
-		if ((bool)goLoadingMsg) {
+		if (goLoadingMsg) {
 			Destroy (goLoadingMsg);
 			goLoadingMsg = null;
 		}
 
 		//パーツ製作完了エフェクト
-		if ((bool)goBreakEffect) {
+		if (goBreakEffect) {
 			Destroy (goBreakEffect);
 			goBreakEffect = null;
 		}
 
 
-		if ((bool)goCurtainRight) {
+		if (goCurtainRight) {
 			Destroy (goCurtainRight);
 			goCurtainRight = null;
 		}
 
-		if ((bool)goCurtainLeft) {
+		if (goCurtainLeft) {
 			Destroy (goCurtainLeft);
 			goCurtainLeft = null;
 		}
 
-		if ((bool)goWhite) {
+		if (goWhite) {
 			Destroy (goWhite);
 			goWhite = null;
 		}
@@ -1644,7 +1644,7 @@ public class GameManager : MonoBehaviour
 		// Section 6 has no part text, so skipping it goes straight back to play.
 		if (gDM.iNowSection != 6) {
 
-			if (!(bool)goSerifFotter) {
+			if (!goSerifFotter) {
 				goSerifFotter = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/FooterSerif", goUIPanel.transform);
 				goSerifFotterBtn = goSerifFotter.transform.FindChild ("FooterBtn").gameObject;
 			} else {
@@ -1886,7 +1886,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		AdsManager.instance.ctrlShowIcon (1, false);
-		if ((bool)goCharaStand) {
+		if (goCharaStand) {
 			bcCharaStand.enabled = false;
 			StopCoroutine ("girlTap");
 		}
@@ -1927,7 +1927,7 @@ public class GameManager : MonoBehaviour
 		bEyesMoveFlg = true;
 		bTapOKFlg = false;
 		this.GCtalkingframemanager.bVoiceOKFlg = false;
-		if ((bool)FTM.goFairy) {
+		if (FTM.goFairy) {
 			Destroy (FTM.goFairy);
 			FTM.goFairy = null;
 			AudioManager.instance._SE_Stop ("Fairy1");
@@ -1948,7 +1948,7 @@ public class GameManager : MonoBehaviour
 		}
 		FTM.showHideFeverBtn (false);
 
-		if ((bool)FTM.goWaku) {
+		if (FTM.goWaku) {
 			FTM.goWaku.SetActive (false);
 
 		}
@@ -1958,7 +1958,7 @@ public class GameManager : MonoBehaviour
 		StopCoroutine ("WaitForIt");
 		StopCoroutine ("moveEyes");
 		fBlinkTime = 0;
-		if ((bool)goSettingPanel) {
+		if (goSettingPanel) {
 			closeSettingPanel ();
 		}
 		GCtalkingframemanager.hideSerif ();
@@ -2004,7 +2004,7 @@ public class GameManager : MonoBehaviour
 		}
 		TweenAlpha.Begin (goIllust, 0.5f, 1f);
 		goChair.SetActive (false);
-		if (!(bool)goSerifFotter) {
+		if (!goSerifFotter) {
 			goSerifFotter = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/FooterSerif", goUIPanel.transform);
 			goSerifFotterBtn = goSerifFotter.transform.FindChild ("FooterBtn").gameObject;
 			//この子供取ってる所はまずい
@@ -2036,7 +2036,7 @@ public class GameManager : MonoBehaviour
 			}
 		} else if (iPartsPlace == 2 && gDM.iPartsNo [gSEM.iPartsNo2] >= 1) {
 			//肌
-			if ((bool)goCharaStand) {
+			if (goCharaStand) {
 				Destroy (goCharaStand);
 				goCharaStand = null;
 			}
@@ -2063,7 +2063,7 @@ public class GameManager : MonoBehaviour
 				}
 
 				//ヘアバンが装着されていたら反映
-				if ((bool)goHairOption) {
+				if (goHairOption) {
 					goHairOption.SetActive (false);
 				}
 
@@ -2316,13 +2316,13 @@ public class GameManager : MonoBehaviour
 
 	public void callPartsChangePanel ()
 	{
-		if ((bool)goAnswerButton) {
+		if (goAnswerButton) {
 			Destroy (goAnswerButton);
 			goAnswerButton = null;
 		}
 
 		goPartsChangePanel = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Event/PartsChangePanel", goUIPanel.transform);
-		if ((bool)goIllust) {
+		if (goIllust) {
 			goIllust.SetActive (false);
 		}
 		goSerifFotter.SetActive (false);
@@ -2647,10 +2647,10 @@ public class GameManager : MonoBehaviour
 		// Reaching the quota hides the settings and camera buttons and starts breakEffect.
 		// bTapOKFlg is then cleared so later taps are ignored.
 		if (iItemValue [gDM.iNowSection] - gDM.iTotalTapValue <= 0) {
-			if ((bool)goSettingBtn) {
+			if (goSettingBtn) {
 				goSettingBtn.SetActive (false);
 			}
-			if ((bool)goPosCamera) {
+			if (goPosCamera) {
 				goPosCamera.SetActive (false);
 			}
 			BtnActController.MsButtonFlg = false;
@@ -2745,7 +2745,7 @@ public class GameManager : MonoBehaviour
 		BtnActController.MsButtonFlg = true;
 		goEyes.transform.localPosition = Vector3.zero;
 
-		if ((bool)goSkipEventBtn) {
+		if (goSkipEventBtn) {
 			Destroy (goSkipEventBtn);
 			goSkipEventBtn = null;
 		}
@@ -2779,17 +2779,17 @@ public class GameManager : MonoBehaviour
 		if (iEndingType != 4) {
 			//アクセサリーデータの参照
 			//パーツから呼び出す場合
-			if (!(bool)goAccessory1) {
+			if (!goAccessory1) {
 				gDM.iPartsNo [gSEM.iPartsNo10] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo10.ToString ());
 				goAccessory1 = callAccessory (gSEM.iPartsNo10);
 			}
 
-			if (!(bool)goAccessory2) {
+			if (!goAccessory2) {
 				gDM.iPartsNo [gSEM.iPartsNo11] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo11.ToString ());
 				goAccessory2 = callAccessory (gSEM.iPartsNo11);
 			}
 
-			if (!(bool)goAccessory3) {
+			if (!goAccessory3) {
 			
 				gDM.iPartsNo [gSEM.iPartsNo12] = PlayerPrefs.GetInt ("iPartsNo" + gSEM.iPartsNo12.ToString ());
 				goAccessory3 = callAccessory (gSEM.iPartsNo12);
@@ -2961,7 +2961,7 @@ public class GameManager : MonoBehaviour
 		if (GCtalkingframemanager.stLoadTextCommonVoice [0, 3].Length > 0) {
 			uisMouth.spriteName = "face_mouth" + GCtalkingframemanager.stLoadTextCommonVoice [0, 3];
 		}
-		if (!(bool)goSerifFotter) {
+		if (!goSerifFotter) {
 			goSerifFotter = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/GameSecne/FooterSerif", goUIPanel.transform);
 			goSerifFotterBtn = goSerifFotter.transform.FindChild ("FooterBtn").gameObject;
 			GCtalkingframemanager.goTextField = goSerifFotter.transform.FindChild ("Text").gameObject;
@@ -3005,7 +3005,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		//カメラボタンを非表示に。
-		if ((bool)goPosCamera) {
+		if (goPosCamera) {
 			goPosCamera.SetActive (false);
 		}
 		//パーツ製作完了エフェクト
@@ -3020,7 +3020,7 @@ public class GameManager : MonoBehaviour
 		yield return new WaitForSeconds (1.2f);
 
 		//カーテンがまだ作られていない場合は作る
-		if (!(bool)goCurtainRight && !(bool)goCurtainLeft) {
+		if (!goCurtainRight && !goCurtainLeft) {
 			callCurtain ();
 		}
 		iTween.MoveTo (goCurtainRight, iTween.Hash ("x", 350, 
@@ -3037,7 +3037,7 @@ public class GameManager : MonoBehaviour
 
 		Destroy (goBreakEffect);
 		goBreakEffect = null;
-		if ((bool)goWhite) {
+		if (goWhite) {
 			whiteAlpha (2f, 0, true);
 		}
 		Destroy (goCurtainRight);
@@ -3184,11 +3184,11 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.SetInt ("resetFlg", 1);
 			PlayerPrefs.Save ();
 
-			if ((bool)goItemParent) {
+			if (goItemParent) {
 				Destroy (goItemParent);
 				goItemParent = null;
 			}
-			if ((bool)goGuageParent) {
+			if (goGuageParent) {
 				Destroy (goGuageParent);
 				goGuageParent = null;
 			}
@@ -3234,7 +3234,7 @@ public class GameManager : MonoBehaviour
 
 	void callGallerySelect ()
 	{
-		if ((bool)goPosting) {
+		if (goPosting) {
 			Destroy (goPosting);
 			goPosting = null;
 		}
@@ -3246,26 +3246,26 @@ public class GameManager : MonoBehaviour
 	//完了後のリセットボタン
 	void callResetButton ()
 	{
-		if ((bool)goCharaStand) {
+		if (goCharaStand) {
 			Destroy (goCharaStand);
 			goCharaStand = null;
 		}
 
-		if ((bool)goSerifFotter) {
+		if (goSerifFotter) {
 			Destroy (goSerifFotter);
 			goSerifFotter = null;
 		}
 
-		if ((bool)goGallery) {
+		if (goGallery) {
 			Destroy (goGallery);
 			goGallery = null;
 		}
-		if ((bool)goEDGalleryButton) {
+		if (goEDGalleryButton) {
 			Destroy (goEDGalleryButton);
 			goEDGalleryButton = null;
 		}
 
-		if ((bool)goNonSaveBtn) {
+		if (goNonSaveBtn) {
 			Destroy (goNonSaveBtn);
 			goNonSaveBtn = null;
 		}
@@ -3313,11 +3313,11 @@ public class GameManager : MonoBehaviour
 		goRed = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Red", goUIPanel.transform);
 		float flashInterval = 0.2f; //点滅インターバル
 		for (int i = 0; i < 3; i++) {
-			if ((bool)goRed) {
+			if (goRed) {
 				TweenAlpha.Begin (goRed, flashInterval, 0.0f);
 			}
 			yield return new WaitForSeconds (flashInterval);
-			if ((bool)goRed) {
+			if (goRed) {
 				TweenAlpha.Begin (goRed, flashInterval, 1.0f);
 			}
 			yield return new WaitForSeconds (flashInterval);
@@ -3372,7 +3372,7 @@ public class GameManager : MonoBehaviour
 		if (GCtalkingframemanager.IsInvoking ("voiceFlgOn")) {
 			GCtalkingframemanager.CancelInvoke ("voiceFlgOn");
 		}
-		if ((bool)goEDGalleryButton) {
+		if (goEDGalleryButton) {
 			Destroy (goEDGalleryButton);
 			goEDGalleryButton = null;
 		}
@@ -3904,11 +3904,11 @@ public class GameManager : MonoBehaviour
 		
 		Destroy (goCharaStand);
 		goCharaStand = null;
-		if ((bool)goItemParent) {
+		if (goItemParent) {
 			Destroy (goItemParent);
 			goItemParent = null;
 		}
-		if ((bool)goGuageParent) {
+		if (goGuageParent) {
 			Destroy (goGuageParent);
 			goGuageParent = null;
 		}
@@ -3944,20 +3944,20 @@ public class GameManager : MonoBehaviour
 		AdsManager.instance.ctrlShowIcon (1, false);
 
 		//完了テキストと待機ラベルを削除
-		if ((bool)goClearMsg) {
+		if (goClearMsg) {
 			Destroy (goClearMsg);
 			goClearMsg = null;
 		}
-		if ((bool)goGalleryMsg) {
+		if (goGalleryMsg) {
 			Destroy (goGalleryMsg);
 			goGalleryMsg = null;
 		}	
 
-		if ((bool)goResetPanel) {
+		if (goResetPanel) {
 			Destroy (goResetPanel);
 			goResetPanel = null;
 		}
-		if ((bool)goED) {
+		if (goED) {
 			StartCoroutine ("delEndingObj");
 		}
 		Destroy (goClearResetBtn);
@@ -3966,7 +3966,7 @@ public class GameManager : MonoBehaviour
 		goEDLogo = null;
 		Destroy (goMusicBox);
 		goMusicBox = null;
-		if ((bool)goHint) {
+		if (goHint) {
 			Destroy (goHint);
 			goHint = null;
 		}
@@ -4032,7 +4032,7 @@ public class GameManager : MonoBehaviour
 			yield break;
 
 		} else {
-			if (!(bool)goCharaStand) {
+			if (!goCharaStand) {
 				callMainChara ();
 			}
 			callItems ();
@@ -4041,7 +4041,7 @@ public class GameManager : MonoBehaviour
 			whiteAlpha (0.5f, 0, true);
 			yield return new WaitForSeconds (1f);
 			StartCoroutine ("defaultAnimationStart");
-			if (!(bool)goSettingBtn) {
+			if (!goSettingBtn) {
 				goSettingBtn = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/Common/BtnSettingWigdet", goUIPanel.transform);
 			} else {
 				goSettingBtn.SetActive (true);
@@ -4088,12 +4088,12 @@ public class GameManager : MonoBehaviour
 	//ゲームの総決算のみリセットするパターンあり
 	public void DestroyMainChara ()
 	{
-		if ((bool)goItemParent) {
+		if (goItemParent) {
 			Destroy (goItemParent);
 			goItemParent = null;
 		}
 
-		if ((bool)goGuageParent) {
+		if (goGuageParent) {
 			Destroy (goGuageParent);
 			goGuageParent = null;
 		}
@@ -4219,7 +4219,7 @@ public class GameManager : MonoBehaviour
 				gDM.calucFeverNum (1);
 				gDM.setTweetTime ();
 			}
-			if ((bool)goSettingPanel) {
+			if (goSettingPanel) {
 				closeSettingPanel ();
 			}
 			itemOnOff (false);
@@ -4233,7 +4233,7 @@ public class GameManager : MonoBehaviour
 		} else if (iShareType == 3) {
 			goPosCamera.SetActive (false);
 			goSerifFotter.SetActive (false);
-			if ((bool)goIllust) {
+			if (goIllust) {
 				goIllust.SetActive (false);
 			}
 
@@ -4287,7 +4287,7 @@ public class GameManager : MonoBehaviour
 		} else if (iShareType == 3) {
 			callPosCamera ();
 			goSerifFotter.SetActive (true);
-			if ((bool)goIllust) {
+			if (goIllust) {
 				goIllust.SetActive (true);
 			}
 		}
@@ -4298,7 +4298,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	void OnApplicationPause (bool pauseStatus)
 	{
-		if ((bool)goWebViewClose) {
+		if (goWebViewClose) {
 			if (pauseStatus) {
 				delWebView ();
 			}

@@ -960,8 +960,6 @@ public class GameManager : MonoBehaviour
 			//ゲーム再起動した時はゲーム途中でアプリをクラッシュした場合と考えられるので、ゲームが起動中フラグをセットする
 			PlayerPrefs.SetInt ("iGameFlg", 1);
 		}
-
-		System.DateTime st = System.DateTime.Now;
 	}
 
 	/// <summary>
@@ -1796,21 +1794,19 @@ public class GameManager : MonoBehaviour
 	//パーツ作成判定
 	int judgeParts (int[] iPartsArrayPer)
 	{
-		int array = 0;
+		int iPerTotal = 0;
 		for (int i = 1; i < iPartsArrayPer.Length; i++) {
-			array += iPartsArrayPer [i];
+			iPerTotal += iPartsArrayPer [i];
 		}
 
-		int[] ran = new int[array];//合計を要素数として配列作成
+		int[] ran = new int[iPerTotal];//合計を要素数として配列作成
 
 		int iOffset = 0;
-		int i2 = 0;
-		int j2 = 0;
-		for (i2 = 1; i2 < iPartsArrayPer.Length; i2++) {
-			for (j2 = 0; j2 < iPartsArrayPer [i2]; j2++) {
-				ran [j2 + iOffset] = i2;
+		for (int i = 1; i < iPartsArrayPer.Length; i++) {
+			for (int j = 0; j < iPartsArrayPer [i]; j++) {
+				ran [j + iOffset] = i;
 			}
-			iOffset += iPartsArrayPer [i2];
+			iOffset += iPartsArrayPer [i];
 		}
 		int iRanNo = Random.Range (0, ran.Length);
 		return ran [iRanNo];
@@ -1820,18 +1816,14 @@ public class GameManager : MonoBehaviour
 	int judgeAccessory ()
 	{
 
-		int array = gSEM.iAccessoryPerTotal;
-
-		int[] ran = new int[array];//合計を要素数として配列作成
+		int[] ran = new int[gSEM.iAccessoryPerTotal];//合計を要素数として配列作成
 
 		int iOffset = 0;
-		int i2 = 0;
-		int j2 = 0;
-		for (i2 = 1; i2 < gSEM.iAccessoryArrayPer.Count; i2++) {
-			for (j2 = 0; j2 < gSEM.iAccessoryArrayPer [i2]; j2++) {
-				ran [j2 + iOffset] = i2;
+		for (int i = 1; i < gSEM.iAccessoryArrayPer.Count; i++) {
+			for (int j = 0; j < gSEM.iAccessoryArrayPer [i]; j++) {
+				ran [j + iOffset] = i;
 			}
-			iOffset += gSEM.iAccessoryArrayPer [i2];
+			iOffset += gSEM.iAccessoryArrayPer [i];
 		}
 		int iRanNo = Random.Range (0, ran.Length);
 		return ran [iRanNo];
@@ -2713,8 +2705,8 @@ public class GameManager : MonoBehaviour
 			if (iShakeKeisu == 0) {
 				iShakeKeisu = 1;
 			}
-			fShakeX *= (float)iShakeKeisu;
-			fShakeY *= (float)iShakeKeisu;
+			fShakeX *= iShakeKeisu;
+			fShakeY *= iShakeKeisu;
 			iTween.ShakePosition (goItem [iTargetNo], iTween.Hash ("x", fShakeX, "y", fShakeY, "time", 0.1f, "easeType", "linear"));
 
 

@@ -807,14 +807,14 @@ public class GameManager : MonoBehaviour
 		uisEyes = goEyes.GetComponent<UISprite> ();
 		// Tear, sweat, the ED arm and the second eyelid, mouth and eyebrow layers exist only on
 		// the skin prefab. This block must match the one at the top of the method.
-		if (gDM.iPartsNo [2] >= 1) {
+		if (gDM.iPartsNo [gSEM.iPartsNo2] >= 1) {
 			//スキン用(本体のファイルを重ねるように)
 			goTear = goFace.transform.FindChild ("Tear").gameObject;
 			uisTear = goTear.GetComponent<UISprite> ();
 			goSweat = goFace.transform.FindChild ("Sweat").gameObject;
 			goArmED = goCharaStand.transform.FindChild ("Body-NoAnimation/ArmED").gameObject;
 
-			uisEyes.spriteName = "face_eye" + gDM.iPartsNo [1].ToString ();
+			uisEyes.spriteName = "face_eye" + gDM.iPartsNo [gSEM.iPartsNo1].ToString ();
 			goMabuta2 = goFace.transform.FindChild ("Mabuta2").gameObject;
 			uisMabuta2 = goMabuta2.GetComponent<UISprite> ();
 			goMouth2 = goFace.transform.FindChild ("Mouth2").gameObject;
@@ -1127,7 +1127,7 @@ public class GameManager : MonoBehaviour
 	IEnumerator defaultAnimationStart ()
 	{
 		yield return new WaitForSeconds (1.0f);
-		if (gDM.iPartsNo [2] < 1) {
+		if (gDM.iPartsNo [gSEM.iPartsNo2] < 1) {
 			yield return new WaitForSeconds (1.0f);
 			CM.changeAnimationName ("CharaStand@Face");
 		} else {
@@ -1397,24 +1397,24 @@ public class GameManager : MonoBehaviour
 
 			switch (gDM.iNowSection) {
 			case 1://section 1
-				addNum1 = 1;
-				addNum2 = 2;
+				addNum1 = gSEM.iPartsNo1;
+				addNum2 = gSEM.iPartsNo2;
 				break;
 			case 2://section 2
-				addNum1 = 3;
+				addNum1 = gSEM.iPartsNo3;
 				addNum2 = 0;
 				break;
 			case 3://section 3
-				addNum1 = 4;
-				addNum2 = 5;
+				addNum1 = gSEM.iPartsNo4;
+				addNum2 = gSEM.iPartsNo5;
 				break;
 			case 4://section 4
-				addNum1 = 6;
-				addNum2 = 7;
+				addNum1 = gSEM.iPartsNo6;
+				addNum2 = gSEM.iPartsNo7;
 				break;
 			case 5://section 5
-				addNum1 = 8;
-				addNum2 = 9;
+				addNum1 = gSEM.iPartsNo8;
+				addNum2 = gSEM.iPartsNo9;
 				break;
 			default:
 				break;
@@ -2019,14 +2019,14 @@ public class GameManager : MonoBehaviour
 	//パーツ呼び出し(PartsPlace パーツ位置 ：Default "")
 	public void callParts (int iPartsPlace)
 	{
-		if (iPartsPlace == 1 && gDM.iPartsNo [gSEM.iPartsNo1] >= 1) {
+		if (iPartsPlace == gSEM.iPartsNo1 && gDM.iPartsNo [gSEM.iPartsNo1] >= 1) {
 			//目
 			uisEyes.spriteName = "face_eye" + gDM.iPartsNo [gSEM.iPartsNo1].ToString ();
 			goEyes.transform.localPosition = Vector3.zero;
 			if (!bEffectFlg && gDM.iPartsNo [gSEM.iPartsNo1] >= 1) {
 				uisEyes.enabled = true;
 			}
-		} else if (iPartsPlace == 2 && gDM.iPartsNo [gSEM.iPartsNo2] >= 1) {
+		} else if (iPartsPlace == gSEM.iPartsNo2 && gDM.iPartsNo [gSEM.iPartsNo2] >= 1) {
 			//肌
 			if (goCharaStand) {
 				Destroy (goCharaStand);
@@ -2034,7 +2034,7 @@ public class GameManager : MonoBehaviour
 			}
 			callMainChara ();
 			GCtalkingframemanager.faceDefault ();
-		} else if (iPartsPlace == 3) {
+		} else if (iPartsPlace == gSEM.iPartsNo3) {
 			//髪
 			if (gDM.iNowSection >= 2 || gDM.bGalleryFlg) {
 
@@ -2071,31 +2071,31 @@ public class GameManager : MonoBehaviour
 				goFace.transform.FindChild ("Face2").gameObject.SetActive (false);
 
 			}  		
-		} else if (iPartsPlace == 4) {
+		} else if (iPartsPlace == gSEM.iPartsNo4) {
 			if (gDM.iNowSection >= 3 || gDM.bGalleryFlg) {
 
 				uisHeadDress.spriteName = "headdress" + gDM.iPartsNo [iPartsPlace].ToString ();
 				goHeadDress.SetActive (true);
 			}
-		} else if (iPartsPlace == 5) {
+		} else if (iPartsPlace == gSEM.iPartsNo5) {
 			if (gDM.iNowSection >= 3 || gDM.bGalleryFlg) {
 				uisSoxLeft.spriteName = "sox" + gDM.iPartsNo [iPartsPlace].ToString () + "_left";
 				uisSoxRight.spriteName = "sox" + gDM.iPartsNo [iPartsPlace].ToString () + "_rite";
 				goSoxLeft.SetActive (true);
 				goSoxRight.SetActive (true);
 			}
-		} else if (iPartsPlace == 6) {
+		} else if (iPartsPlace == gSEM.iPartsNo6) {
 			if (gDM.iNowSection >= 4 || gDM.bGalleryFlg) {
 				uisBottoms.spriteName = "botomusu" + gDM.iPartsNo [iPartsPlace].ToString ();
 				goBottoms.SetActive (true);
 
 			}
-		} else if (iPartsPlace == 7) {
+		} else if (iPartsPlace == gSEM.iPartsNo7) {
 			if (gDM.iNowSection >= 4 || gDM.bGalleryFlg) {
 				uisChoker.spriteName = "choker" + gDM.iPartsNo [iPartsPlace].ToString ();
 				goChoker.SetActive (true);
 			}
-		} else if (iPartsPlace == 8) {
+		} else if (iPartsPlace == gSEM.iPartsNo8) {
 			if (gDM.iNowSection >= 5 || gDM.bGalleryFlg) {
 				// Tops 7 and 8 use one sprite. All other tops are split into _1 and _2 layers.
 				if (gDM.iPartsNo [iPartsPlace] == 7 || gDM.iPartsNo [iPartsPlace] == 8) {
@@ -2109,13 +2109,13 @@ public class GameManager : MonoBehaviour
 					goTops2.SetActive (true);
 				}
 			}
-		} else if (iPartsPlace == 9) {
+		} else if (iPartsPlace == gSEM.iPartsNo9) {
 			if (gDM.iNowSection >= 5 || gDM.bGalleryFlg) {
 				uisApron.spriteName = "apron" + gDM.iPartsNo [iPartsPlace].ToString ();
 				goApron.SetActive (true);
 			}
 
-		} else if (iPartsPlace == 10) {
+		} else if (iPartsPlace == gSEM.iPartsNo10) {
 			if (gDM.iNowSection >= 7 || gDM.bGalleryFlg) {
 				goAccessory1 = callAccessory (iPartsPlace);
 				goAccessory2 = callAccessory (iPartsPlace + 1);
@@ -2300,7 +2300,7 @@ public class GameManager : MonoBehaviour
 		goAnswerButton = null;
 		callParts (iPartsPlace);
 		StartCoroutine ("newPartsProduction");
-		if (iPartsPlace == 1) {
+		if (iPartsPlace == gSEM.iPartsNo1) {
 			//目
 			uisEyes.spriteName = "face_eye" + iTmpPartsNo.ToString ();
 		}
@@ -3974,7 +3974,7 @@ public class GameManager : MonoBehaviour
 		}
 
 
-		for (int i = 1; i <= 9; i++) {
+		for (int i = 1; i <= gSEM.iPartsNo9; i++) {
 			PlayerPrefs.SetInt ("iPartsNo" + i, 0);
 			gDM.iPartsNo [i] = 0;
 		}
@@ -4115,7 +4115,7 @@ public class GameManager : MonoBehaviour
 				gDM.iRandomTarget.Add (i);
 			}
 
-			for (int i = 1; i <= 9; i++) {
+			for (int i = 1; i <= gSEM.iPartsNo9; i++) {
 				PlayerPrefs.SetInt ("iPartsNo" + i, 0);
 			}for (int i = 1; i <= gDM.iGalleryNum; i++) {
 				if (PlayerPrefs.GetInt ("GalleryEndindType" + i, 0) > 0) {

@@ -607,9 +607,9 @@ public class GameManager : MonoBehaviour
 	int iCompRoomPage = 1;
 	int iCompRoomMaxPage = 6;
 
-	UILabel ullClearNum;
-	UILabel ullPartsGetPer;
-	UILabel ullEDGetPer;
+	UILabel uilClearNum;
+	UILabel uilPartsGetPer;
+	UILabel uilEDGetPer;
 
 	float time;
 
@@ -1684,13 +1684,13 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Marks part iPartsSortNo of place iPratsNo as collected, under GetData_{place}_{number}. The
+	/// Marks part iPartsSortNo of place iPartsPlace as collected, under GetData_{place}_{number}. The
 	/// collection room reads these flags.
 	/// </summary>
-	void savePartsGetInfo (int iPratsNo, int iPartsSortNo)
+	void savePartsGetInfo (int iPartsPlace, int iPartsSortNo)
 	{
-		if (PlayerPrefs.GetInt ("GetData_" + iPratsNo.ToString () + "_" + iPartsSortNo.ToString ()) == 0) {
-			PlayerPrefs.SetInt ("GetData_" + iPratsNo.ToString () + "_" + iPartsSortNo.ToString (), 1);
+		if (PlayerPrefs.GetInt ("GetData_" + iPartsPlace.ToString () + "_" + iPartsSortNo.ToString ()) == 0) {
+			PlayerPrefs.SetInt ("GetData_" + iPartsPlace.ToString () + "_" + iPartsSortNo.ToString (), 1);
 		}
 	}
 
@@ -3494,10 +3494,10 @@ public class GameManager : MonoBehaviour
 		bgmBack.intArgument = iCompRoomMaxPage;
 		goPageContent = MyLibrary.MyMethod._ObjectInstanceStartRetrun ("Prefabs/CompRoom/Page1", goCompRoom.transform);
 		changePageContent (iCompRoomPage);
-		ullClearNum = goCompRoom.transform.FindChild ("Record/ClearNum/Num").gameObject.GetComponent<UILabel> ();
-		ullClearNum.text = gDM.iClearNum + "回";
+		uilClearNum = goCompRoom.transform.FindChild ("Record/ClearNum/Num").gameObject.GetComponent<UILabel> ();
+		uilClearNum.text = gDM.iClearNum + "回";
 
-		ullPartsGetPer = goCompRoom.transform.FindChild ("Record/ClothNum/Num").gameObject.GetComponent<UILabel> ();
+		uilPartsGetPer = goCompRoom.transform.FindChild ("Record/ClothNum/Num").gameObject.GetComponent<UILabel> ();
 		float fPartsGetPer = 0;
 		for (int i = 1; i < gSEM.iTotalPartsKind; i++) {
 			for (int j = 1; j <= gSEM.iPartsNoNum [i]; j++) {
@@ -3512,21 +3512,21 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		fPartsGetPer = Mathf.Round (fPartsGetPer * 100f);
-		ullPartsGetPer.text = fPartsGetPer + "%";
+		uilPartsGetPer.text = fPartsGetPer + "%";
 		//ED達成率
-		int iClearNum = 0;
+		int iEDGetNum = 0;
 		for (int i = 1; i <= 3; i++) {
 			for (int j = 1; j <= 3; j++) {
 				if (PlayerPrefs.GetInt ("ED_" + i.ToString () + "_" + j.ToString ()) == 1) {
-					iClearNum++;
+					iEDGetNum++;
 				}
 			}
 		}
 		if (PlayerPrefs.GetInt ("ED_4") == 1) {
-			iClearNum++;
+			iEDGetNum++;
 		}
-		ullEDGetPer = goCompRoom.transform.FindChild ("Record/EdPer/Num").gameObject.GetComponent<UILabel> ();
-		ullEDGetPer.text = Mathf.Round ((float)iClearNum / (float)gSEM.iEDNum * 100) + "%";
+		uilEDGetPer = goCompRoom.transform.FindChild ("Record/EdPer/Num").gameObject.GetComponent<UILabel> ();
+		uilEDGetPer.text = Mathf.Round ((float)iEDGetNum / (float)gSEM.iEDNum * 100) + "%";
 	}
 
 	/// <summary>

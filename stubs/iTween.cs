@@ -18,7 +18,7 @@ public class iTween : MonoBehaviour
 	LoopType loopType = LoopType.none;
 	float fElapsed = 0f;
 	int iFrame = 0;
-	bool bStarted = false;
+	bool bMoveStarted = false;
 	Vector3 vStart;
 	Vector3 vEnd;
 
@@ -71,8 +71,8 @@ public class iTween : MonoBehaviour
 		if (fElapsed < fDelay) {
 			return;
 		}
-		if (!bStarted) {
-			bStarted = true;
+		if (!bMoveStarted) {
+			bMoveStarted = true;
 			vStart = transform.localPosition;
 			vEnd = bShake ? vStart : new Vector3 (GetFloat (args, "x", vStart.x), GetFloat (args, "y", vStart.y), vStart.z);
 		}
